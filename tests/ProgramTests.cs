@@ -39,6 +39,7 @@ namespace xpstoraster.Tests
         public void SaveRendersTheIndexedPageAtTheResolution()
         {
             String savePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "page1.bmp");
+            File.Delete(savePath);
 
             Assert.Equal(0, Run("/save", Fixture, "1", savePath, "192"));
 

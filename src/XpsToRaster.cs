@@ -39,13 +39,21 @@ namespace xpstoraster
             }
             catch (Exception e)
             {
-                using (System.IO.TextWriter tex = new System.IO.StreamWriter("d:\\temp\\log.txt", true))
+                // A log that cannot be written, as where its folder does not exist, must neither
+                // replace the original error nor leave the document open.
+                try
                 {
-                tex.WriteLine("test");
-                tex.Write(e.StackTrace);
-                tex.WriteLine(e.Message);
-                if (e.InnerException != null)
-                    tex.WriteLine(e.InnerException.StackTrace);
+                    using (System.IO.TextWriter tex = new System.IO.StreamWriter("d:\\temp\\log.txt", true))
+                    {
+                    tex.WriteLine("test");
+                    tex.Write(e.StackTrace);
+                    tex.WriteLine(e.Message);
+                    if (e.InnerException != null)
+                        tex.WriteLine(e.InnerException.StackTrace);
+                    }
+                }
+                catch (IOException)
+                {
                 }
                 // The caller never receives this object, so the document is closed here before
                 // rethrowing.

@@ -17,7 +17,7 @@ namespace xpstoraster
         static int Main(string[] args)
         {
             if (args.Length < 2) {
-                return -1;
+                return (int)ErrorCode.ParameterError;
             }
             int ret;
             try
@@ -34,7 +34,7 @@ namespace xpstoraster
                         case "/save":
                             if (args.Length < 5)
                             {
-                                ret = -1;
+                                ret = (int)ErrorCode.ParameterError;
                                 break;
                             }
                             // Arguments are a zero-based page index, the output path and the
@@ -43,7 +43,7 @@ namespace xpstoraster
                             ret = 0;
                             break;
                         default:
-                            ret = -1;
+                            ret = (int)ErrorCode.ParameterError;
                             break;
                     }
                 }
@@ -51,11 +51,11 @@ namespace xpstoraster
             catch (FormatException) {
                 // An unparsable page index or resolution counts as an argument error, so this
                 // catch must stay before the general one.
-                ret = -1;
+                ret = (int)ErrorCode.ParameterError;
             }
             catch
             {
-                ret = -2;
+                ret = (int)ErrorCode.XpsToRasterError;
             }
             return ret;
          }

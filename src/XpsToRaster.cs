@@ -43,13 +43,13 @@ namespace xpstoraster
                 // replace the original error nor leave the document open.
                 try
                 {
-                    using (System.IO.TextWriter tex = new System.IO.StreamWriter("d:\\temp\\log.txt", true))
+                    using (System.IO.TextWriter logWriter = new System.IO.StreamWriter("d:\\temp\\log.txt", true))
                     {
-                    tex.WriteLine("test");
-                    tex.Write(e.StackTrace);
-                    tex.WriteLine(e.Message);
+                    logWriter.WriteLine("test");
+                    logWriter.Write(e.StackTrace);
+                    logWriter.WriteLine(e.Message);
                     if (e.InnerException != null)
-                        tex.WriteLine(e.InnerException.StackTrace);
+                        logWriter.WriteLine(e.InnerException.StackTrace);
                     }
                 }
                 catch (IOException)
@@ -81,12 +81,12 @@ namespace xpstoraster
             // Page size is in 1/96-inch units. For example, 816 wide at 300 dpi gives 816*300/96 =
             // 2550 pixels, with fractions truncated.
             RenderTargetBitmap rtb = new RenderTargetBitmap((int)(page.Size.Width * dpi / 96), (int)(page.Size.Height * dpi / 96), dpi, dpi, System.Windows.Media.PixelFormats.Pbgra32);
-            System.Windows.Media.Visual icSurface = page.Visual;
+            System.Windows.Media.Visual pageVisual = page.Visual;
 
             // Edges are drawn without antialiasing.
-            System.Windows.Media.RenderOptions.SetEdgeMode(icSurface, System.Windows.Media.EdgeMode.Aliased);
+            System.Windows.Media.RenderOptions.SetEdgeMode(pageVisual, System.Windows.Media.EdgeMode.Aliased);
 
-            rtb.Render(icSurface);
+            rtb.Render(pageVisual);
 
 //BMPで保存
             var encoder = new BmpBitmapEncoder();
